@@ -143,18 +143,17 @@ public class SceneController : MonoBehaviour
     }
 
     /// <summary>
-    /// isPause starts false, so the first call keeps time running and only flips the flag; the
-    /// second call stops time.
+    /// The first call stops time; the next resumes it.
     /// </summary>
     public void Pause()
     {
         if (!isPause)
         {
-            Time.timeScale = 1;
+            Time.timeScale = 0;
         }
         else
         {
-            Time.timeScale = 0;
+            Time.timeScale = 1;
         }
         isPause = !isPause;
     }
