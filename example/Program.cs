@@ -77,8 +77,6 @@ public static class Program
             Console.WriteLine("error: " + e.Message);
         }
         Input.held.Clear();
-        Input.pressed.Clear();
-        Input.touches.Clear();
     }
 
     static void Frames(int count)

@@ -21,7 +21,7 @@ namespace UnityEngine
         {
             Time.frameTime = dt;
             SceneManager.RunPending();
-            foreach (Behaviour b in Scripts())
+            foreach (MonoBehaviour b in All<MonoBehaviour>())
             {
                 if (b.on && !b.started)
                 {
@@ -30,7 +30,7 @@ namespace UnityEngine
                 }
             }
             Send("FixedUpdate");
-            foreach (Rigidbody r in GameObject.all.SelectMany(g => g.components).OfType<Rigidbody>().Where(r => !r.isKinematic).ToList())
+            foreach (Rigidbody r in All<Rigidbody>().Where(r => !r.isKinematic))
                 r.transform.localPosition += r.velocity * Time.deltaTime;
             Send("Update");
             Send("LateUpdate");
@@ -62,11 +62,11 @@ namespace UnityEngine
             Advertisement.initialized = false;
         }
 
-        static List<MonoBehaviour> Scripts() => GameObject.all.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        static List<T> All<T>() => GameObject.all.SelectMany(g => g.components).OfType<T>().ToList();
 
         static void Send(string message)
         {
-            foreach (MonoBehaviour b in Scripts())
+            foreach (MonoBehaviour b in All<MonoBehaviour>())
             {
                 if (b.on && b.started && !b.destroyed)
                     b.Send(message);

@@ -252,6 +252,7 @@ public class JobTests : GameTest
     [Fact]
     public void Fps_DrawsTheSmoothedFrameTime()
     {
+        Assert.Equal("1.7 ms (600 fps)", GUI.text);
         Run("100");
         Assert.Equal(300, Application.targetFrameRate);
         Assert.Equal("16.7 ms (60 fps)", GUI.text);
