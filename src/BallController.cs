@@ -211,7 +211,11 @@ public class BallController : MonoBehaviour
     void Update()
     {
         MoveAndSetSpeed();
-
+        // A touch's deltaPosition is per frame, so drags are read here and not in FixedUpdate.
+        if (!sceneController.isGameOver && sceneController.isPlay)
+        {
+            Touch();
+        }
 
     }
     #region Move
@@ -231,9 +235,7 @@ public class BallController : MonoBehaviour
             speed = 40;
         }
         speed = 40;
-        // Multiplying by deltaTime * 50 ties the speed to frame time. At 50 fps (0.02 s) a speed
-        // of 40 gives 40 units/s; at 100 fps it gives 20.
-        rig.velocity = new Vector3(0, 0, speed * Time.deltaTime * 50);
+        rig.velocity = new Vector3(0, 0, speed);
     }
 
     void FixedUpdate()
@@ -243,7 +245,6 @@ public class BallController : MonoBehaviour
         if (!sceneController.isGameOver && sceneController.isPlay)
         {
             RotateBall();
-            Touch();
         }
     }
 

@@ -381,9 +381,8 @@ public class GameManager : MonoBehaviour
                     int j = 0;
                     current.transform.GetChild(0).GetChild(i).GetComponent<MeshRenderer>().sharedMaterial = combooWingMat[last];
                     current.transform.GetChild(0).GetChild(i).GetComponent<WingController>().isComboo = true;
-                    j = i + 1;
-                    // Uses segment i + 1, so the last segment matching would need a following
-                    // child to exist.
+                    // The ring is closed: the segment after the last is the first.
+                    j = (i + 1) % current.transform.GetChild(0).childCount;
                     current.transform.GetChild(0).GetChild(j).gameObject.SetActive(true);
                     current.transform.GetChild(0).GetChild(j).GetComponent<MeshRenderer>().sharedMaterial = combooWingMat[last];
                     current.transform.GetChild(0).GetChild(j).GetComponent<WingController>().isComboo = true;

@@ -13,9 +13,11 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
+        static float fixedTime;
+
         /// <summary>
-        /// One frame of dt seconds: pending scene loads and unloads, Start, FixedUpdate, physics,
-        /// Update, LateUpdate, OnGUI.
+        /// One frame of dt seconds: pending scene loads and unloads, Start, FixedUpdate and physics
+        /// once for each fixed step of game time the frame completes, Update, LateUpdate, OnGUI.
         /// </summary>
         public static void Frame(float dt)
         {
@@ -29,9 +31,14 @@ namespace UnityEngine
                     b.Send("Start");
                 }
             }
-            Send("FixedUpdate");
-            foreach (Rigidbody r in All<Rigidbody>().Where(r => !r.isKinematic))
-                r.transform.localPosition += r.velocity * Time.deltaTime;
+            for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
+            {
+                Time.inFixedStep = true;
+                Send("FixedUpdate");
+                foreach (Rigidbody r in All<Rigidbody>().Where(r => !r.isKinematic))
+                    r.transform.localPosition += r.velocity * Time.deltaTime;
+                Time.inFixedStep = false;
+            }
             Send("Update");
             Send("LateUpdate");
             Send("OnGUI");
@@ -52,6 +59,7 @@ namespace UnityEngine
         public static void Reset()
         {
             SceneManager.pending.Clear();
+            fixedTime = 0;
             SceneManager.loaded.ToList().ForEach(SceneManager.Unload);
             Time.timeScale = 1;
             Input.held.Clear();

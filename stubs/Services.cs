@@ -10,8 +10,10 @@ namespace UnityEngine
     public static class Time
     {
         internal static float frameTime;
+        internal static bool inFixedStep;
         public static float timeScale = 1;
-        public static float deltaTime => frameTime * timeScale;
+        internal const float fixedDeltaTime = 0.02f;
+        public static float deltaTime => inFixedStep ? fixedDeltaTime : frameTime * timeScale;
     }
 
     /// <summary>

@@ -39,11 +39,15 @@ public class JobTests : GameTest
         Run("PlayGame");
         Assert.False(Game.UiGameStart.activeSelf || Game.UiButton.activeSelf);
         Assert.True(Game.scoreObject.activeSelf);
-        Run("10");
+        Run("5");
         Assert.Equal(-22, Scenes.mainCamera.transform.localPosition.z);
         Run("20");
         Assert.True(Player.localPosition.z > -3);
         Assert.Equal(Player.localPosition.z - 12, Scenes.mainCamera.transform.localPosition.z, 3);
+        // 40 units a second at the example's 60 frames a second, as at any frame rate.
+        float z = Player.localPosition.z;
+        Run("60");
+        Assert.InRange(Player.localPosition.z - z, 39, 41);
     }
 
     [Fact]
@@ -51,7 +55,8 @@ public class JobTests : GameTest
     {
         Run("PlayGame", "1", "30 a");
         Assert.Equal(100, Player.localRotation.eulerAngles.z, 2);
-        Run("15 d", "drag 18");
+        // Six frames at 60 a second hold five fixed steps; each frame's drag counts once.
+        Run("30 d", "drag 18", "drag 18", "drag 18", "drag 18", "drag 18", "drag 18");
         Assert.Equal(60, Player.localRotation.eulerAngles.z, 2);
     }
 
@@ -73,6 +78,12 @@ public class JobTests : GameTest
             Assert.False(ring.GetComponent<WingParentCreate>().isPass);
             Assert.All(Enumerable.Range(0, 15).Select(ring.GetChild(0).GetChild), s => Assert.True(s.gameObject.activeSelf && !s.GetComponent<WingController>().isComboo));
         }
+        // With this seed every combo roll misses until segment 14, shown in the upcoming color; its
+        // combo partner is segment 0, as the ring is closed.
+        UnityEngine.Random.InitState(326463);
+        Scenes.controller.GetComponent<GameManager>().setColorForWing(pool.GetChild(0).gameObject);
+        Transform segments = pool.GetChild(0).GetChild(0);
+        Assert.True(segments.GetChild(14).GetComponent<WingController>().isComboo && segments.GetChild(0).GetComponent<WingController>().isComboo);
     }
 
     [Fact]
