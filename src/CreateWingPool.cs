@@ -40,10 +40,9 @@ public class CreateWingPool : MonoBehaviour
         listPoolWing.Remove(Wing);
         return Wing;
     }
-    public void ChangeToPool(GameObject i)
+    public void ChangeToPool(GameObject Wing)
     {
         k++;
-        GameObject Wing = i;
         Wing.transform.localPosition = origin;
 
         // A ring may come back with segments hidden or flagged as combo or color change. All

@@ -104,10 +104,9 @@ public class GameManager : MonoBehaviour
     void setDataForListWingMaterial(int maxWingColor)
     {
         listWingMat.Clear();
-        int index = lastBallValue;
         if (maxWingColor == 3)
         {
-            listWingMat.Add(index);
+            listWingMat.Add(lastBallValue);
         }
         // Loops until enough distinct values are drawn, so maxWingColor must not exceed
         // wingMat.Length or this never ends.
@@ -378,11 +377,10 @@ public class GameManager : MonoBehaviour
 
                 if (last == value && isActive)
                 {
-                    int j = 0;
                     current.transform.GetChild(0).GetChild(i).GetComponent<MeshRenderer>().sharedMaterial = combooWingMat[last];
                     current.transform.GetChild(0).GetChild(i).GetComponent<WingController>().isComboo = true;
                     // The ring is closed: the segment after the last is the first.
-                    j = (i + 1) % current.transform.GetChild(0).childCount;
+                    int j = (i + 1) % current.transform.GetChild(0).childCount;
                     current.transform.GetChild(0).GetChild(j).gameObject.SetActive(true);
                     current.transform.GetChild(0).GetChild(j).GetComponent<MeshRenderer>().sharedMaterial = combooWingMat[last];
                     current.transform.GetChild(0).GetChild(j).GetComponent<WingController>().isComboo = true;
