@@ -11,6 +11,10 @@ public class GameManager : MonoBehaviour
     public GameObject wingPool;
     public GameObject ball;
     CreateWingPool wingScr;
+    /// <summary>
+    /// lastBallValue tracks the color the ball will have when it reaches the newest ring, so new
+    /// rings are colored against it, not against the current ball color.
+    /// </summary>
     public int lastBallValue { get; set; }
     public Material[] wingMat;
     public Material[] combooWingMat;
@@ -33,10 +37,6 @@ public class GameManager : MonoBehaviour
     float zDirect = 20f;
     float zDelta = 50f;
     List<float> listZDirect = new List<float>();
-    /// <summary>
-    /// lastBallValue tracks the color the ball will have when it reaches the newest ring, so new
-    /// rings are colored against it, not against the current ball color.
-    /// </summary>
     int lastball = 5;
     void Start()
     {
